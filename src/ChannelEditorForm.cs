@@ -85,9 +85,9 @@ public sealed class ChannelEditorForm : Form, IScanListener
 
     private void ApplyTexts()
     {
-        Text = channel.Name + StringResolver.Get(671399397) + Localizer.Translate(StringResolver.Get(671399195), new object[0]);
-        headerBanner.SetTitle(Localizer.Translate(StringResolver.Get(671399176), new object[] { channel.Name }));
-        headerBanner.SetSubtitle(Localizer.Translate(StringResolver.Get(671399217), new object[0]));
+        Text = channel.channelName + StringResolver.Get(671399397) + Localizer.Translate(StringResolver.Get(671399195), new object[0]);
+        headerBanner.Title = Localizer.Translate(StringResolver.Get(671399176), new object[] { channel.channelName });
+        headerBanner.Subtitle = Localizer.Translate(StringResolver.Get(671399217), new object[0]);
         cancelButton.Text = Localizer.Translate(StringResolver.Get(671399259), new object[0]);
         configureButton.Text = Localizer.Translate(StringResolver.Get(671399232), new object[0]);
         nextButton.Text = Localizer.Translate(StringResolver.Get(671399266), new object[0]);
@@ -193,34 +193,34 @@ public sealed class ChannelEditorForm : Form, IScanListener
 
     private void configureButton_Click(object sender, EventArgs e)
     {
-        AppConfig config = AppConfig.GetInstance();
-        wsrss.ConfigChannel configured = wsrss.forms.ConfigurationForm.configureChannel(config.Channels[channel.Name]);
+        AppConfig config = AppConfig.getInstance();
+        wsrss.ConfigChannel configured = wsrss.forms.ConfigurationForm.configureChannel(config.channels[channel.channelName]);
         if (configured != null)
         {
             // A rename drops the old key so the channel is not stored twice.
-            if (channel.Name != configured.Name)
+            if (channel.channelName != configured.channelName)
             {
-                config.Channels.Remove(channel.Name);
+                config.channels.Remove(channel.channelName);
             }
-            config.Channels[configured.Name] = configured;
-            config.Save();
+            config.channels[configured.channelName] = configured;
+            config.save();
             Close();
         }
     }
 
     private void rememberButton_Click(object sender, EventArgs e)
     {
-        SettingsStore2.Instance.Set(channel.Name, rootNode.GetPath());
+        SettingsStore2.Instance.Set(channel.channelName, rootNode.GetPath());
         Close();
     }
 
     private void okButton_Click(object sender, EventArgs e)
     {
         // Saves the last successful path, not the one the last step tried.
-        channel.Source.ItemPath.SetPath(foundPath);
-        ChannelStore.Instance.Set(channel.Name, foundPath);
-        AppConfig.GetInstance().Channels[channel.Name] = channel;
-        AppConfig.GetInstance().Save();
+        channel.Options.PageRules.SetPathPattern(foundPath);
+        ChannelStore.Instance.Set(channel.channelName, foundPath);
+        AppConfig.getInstance().channels[channel.channelName] = channel;
+        AppConfig.getInstance().save();
         Close();
     }
 
@@ -250,7 +250,7 @@ public sealed class ChannelEditorForm : Form, IScanListener
         }
         scanFailed = false;
         log.Debug((string)null, nodePath + StringResolver.Get(671398008), new object[0]);
-        channel.Source.ItemPath.SetPath(nodePath + StringResolver.Get(671398008));
+        channel.Options.PageRules.SetPathPattern(nodePath + StringResolver.Get(671398008));
         ChannelScanResult result = channel.Scan(rootNode, this);
         // A single record is not a repeating entry, so it counts as a miss.
         if (!scanFailed && result.Channel.Records.Count <= 1)
@@ -259,7 +259,7 @@ public sealed class ChannelEditorForm : Form, IScanListener
         }
         if (!scanFailed)
         {
-            foundPath = channel.Source.ItemPath.GetPath();
+            foundPath = channel.Options.PageRules.GetPathPattern();
             FillResults();
         }
         // Descend first; the index stays on the path as the parent's position.
@@ -406,17 +406,17 @@ public sealed class ChannelEditorForm : Form, IScanListener
         headerBanner.Controls.Add(nextButton);
         headerBanner.Controls.Add(resultGrid);
         headerBanner.Controls.Add(configureButton);
-        headerBanner.SetBackgroundImage(null);
-        headerBanner.SetDescription(string.Empty);
-        headerBanner.SetCaption(string.Empty);
-        headerBanner.SetHeaderHeight(65);
-        headerBanner.SetSubtitle(resources.GetString(StringResolver.Get(671399795)));
-        headerBanner.SetTitle(StringResolver.Get(671395989));
-        headerBanner.SetImage((Image)resources.GetObject(StringResolver.Get(671396056)));
+        headerBanner.Watermark = null;
+        headerBanner.DetailText = string.Empty;
+        headerBanner.DetailCaption = string.Empty;
+        headerBanner.BannerHeight = 65;
+        headerBanner.Subtitle = resources.GetString(StringResolver.Get(671399795));
+        headerBanner.Title = StringResolver.Get(671395989);
+        headerBanner.Image = (Image)resources.GetObject(StringResolver.Get(671396056));
         headerBanner.Location = new Point(0, -1);
         headerBanner.Name = StringResolver.Get(671396095);
-        headerBanner.SetImageVisible(true);
-        headerBanner.SetBorderVisible(false);
+        headerBanner.ShowImage = true;
+        headerBanner.ShowWatermark = false;
         headerBanner.Size = new Size(805, 364);
         headerBanner.TabIndex = 0;
         headerBanner.Text = StringResolver.Get(671396095);

@@ -29,4 +29,29 @@ public abstract class KeyValueFileStore
             }
         }
     }
+
+    /// <summary>
+    /// Replaces the entry and writes every entry back in the format the constructor reads.
+    /// </summary>
+    public void Set(string key, string value)
+    {
+        entries[key] = new List<string> { value };
+        Directory.CreateDirectory(Path.GetDirectoryName(GetFilePath()));
+        using (StreamWriter writer = new StreamWriter(GetFilePath()))
+        {
+            foreach (KeyValuePair<string, List<string>> entry in entries)
+            {
+                writer.WriteLine(entry.Key + "=" + string.Join(";", entry.Value));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The entry's values joined as they stand in the file, or null when there is none.
+    /// </summary>
+    protected string Get(string key)
+    {
+        List<string> values;
+        return entries.TryGetValue(key, out values) ? string.Join(";", values) : null;
+    }
 }

@@ -31,35 +31,40 @@ public sealed class PageEditDialog : Form, ConfigDocument
 	}
 	#endregion
 
-	public void Accept()
+	public void SetModified()
 	{
 		DialogResult = DialogResult.OK;
 	}
 
-	public void ShowMessage(Control control, string title, string message)
+	public void ShowError(Control control, string title, string message)
 	{
 	}
 
-	public void AttachControl(Control control)
+	public void ClearError(Control control)
 	{
 	}
 
-	public ConfigNode Node
+	public ConfigNode GetRootNode()
 	{
-		get { return node; }
-		set { node = value; }
+		return node;
 	}
 
-	public wsrss.ConfigChannel Channel
+	public void SetRootNode(ConfigNode value)
 	{
-		get { return channel; }
-		set
-		{
-			channel = value;
-			// Setting the channel retitles the dialog, replacing the empty-name title set at
-			// construction. A null channel shows the fallback text instead of throwing.
-			Text = Localizer.Format(StringResolver.Get(671396498), new object[] { channel != null ? channel.Name : StringResolver.Get(671396536) });
-		}
+		node = value;
+	}
+
+	public wsrss.ConfigChannel GetChannel()
+	{
+		return channel;
+	}
+
+	public void SetChannel(wsrss.ConfigChannel value)
+	{
+		channel = value;
+		// Setting the channel retitles the dialog, replacing the empty-name title set at
+		// construction. A null channel shows the fallback text instead of throwing.
+		Text = Localizer.Translate(StringResolver.Get(671396498), new object[] { channel != null ? channel.channelName : StringResolver.Get(671396536) });
 	}
 
 	public Dictionary<string, string> Parameters
@@ -68,25 +73,25 @@ public sealed class PageEditDialog : Form, ConfigDocument
 		set { }
 	}
 
-	public bool IsValid
+	public bool IsNew()
 	{
-		get { return true; }
+		return true;
 	}
 
 	private void ApplyLocalization()
 	{
-		Text = Localizer.Format(StringResolver.Get(671396498), new object[] { string.Empty });
-		okButton.Text = Localizer.Format(StringResolver.Get(671396513), new object[0]);
-		cancelButton.Text = Localizer.Format(StringResolver.Get(671399259), new object[0]);
-		headerBanner.Title = Localizer.Format(StringResolver.Get(671396554), new object[0]);
-		headerBanner.Subtitle = Localizer.Format(StringResolver.Get(671396586), new object[0]);
+		Text = Localizer.Translate(StringResolver.Get(671396498), new object[] { string.Empty });
+		okButton.Text = Localizer.Translate(StringResolver.Get(671396513), new object[0]);
+		cancelButton.Text = Localizer.Translate(StringResolver.Get(671399259), new object[0]);
+		headerBanner.Title = Localizer.Translate(StringResolver.Get(671396554), new object[0]);
+		headerBanner.Subtitle = Localizer.Translate(StringResolver.Get(671396586), new object[0]);
 	}
 
 	private void OnShown(object sender, EventArgs e)
 	{
 		// Channel and Node must both be assigned before the dialog is shown, or the editor is
 		// never loaded.
-		if (channel != null && Node != null)
+		if (channel != null && node != null)
 		{
 			editor.LoadConfig(this);
 		}

@@ -323,8 +323,8 @@ public sealed class PageEditorControl : UserControl, IEditorView {
     public void RefreshPageRows() {
         ChannelScanResult result = previewChannel.Scan(rootNode, null);
         itemsDataSet.Tables[0].Rows.Clear();
-        for (int i = 0; i < result.Feed.Records.Count; i++) {
-            ChannelRecord record = result.Feed.Records[i];
+        for (int i = 0; i < result.Channel.Records.Count; i++) {
+            ChannelRecord record = result.Channel.Records[i];
             DataRow row = itemsDataSet.Tables[0].NewRow();
             row[StringResolver.Get(671399419)] = i;
             row[StringResolver.Get(671398481)] = record.Title;
@@ -335,7 +335,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
             if (!hideLinkField) {
                 row[StringResolver.Get(671398815)] = record.Link;
             }
-            row[StringResolver.Get(671398520)] = string.Format(StringResolver.Get(671399637), record.GetDate(), record.DateText);
+            row[StringResolver.Get(671398520)] = string.Format(StringResolver.Get(671399637), record.Date, record.DateText);
             itemsDataSet.Tables[0].Rows.Add(row);
         }
     }

@@ -73,7 +73,7 @@ namespace wsrss.forms
             // Work on a clone so that Cancel discards every edit. Only btnSave_Click writes the
             // clone back and reloads the shared instance.
             _config = AppConfig.getInstance().clone();
-            Icon = IconLoader.getIcon("ICON_PROPERTIES");
+            Icon = IconLoader.Load("ICON_PROPERTIES");
 
             tbChannelDelay.Text = _config.tbDelay.ToString();
 
@@ -95,7 +95,7 @@ namespace wsrss.forms
             cbLogLevel.Items.Add(LogSeverity.Warning);
             cbLogLevel.Items.Add(LogSeverity.Error);
             cbLogLevel.Items.Add(LogSeverity.Off);
-            cbLogLevel.SelectedItem = SettingsStore.getInstance().Severity;
+            cbLogLevel.SelectedItem = SettingsStore2.Instance.Severity;
 
             foreach (string channelName in _config.channels.Keys)
                 lbChannelName.Items.Add(channelName);
@@ -116,20 +116,20 @@ namespace wsrss.forms
             // The dialog opens on the channels tab.
             exTabPanel1.setSelectedTab(tabItemChannels);
 
-            tabItemOptions.Title = Localizer.getMessageForKeyFormat("WSRSS_300");
-            tabItemOptions.ToolTipText = Localizer.getMessageForKeyFormat("WSRSS_301");
-            tabItemChannels.Title = Localizer.getMessageForKeyFormat("WSRSS_303");
-            tabItemChannels.ToolTipText = Localizer.getMessageForKeyFormat("WSRSS_305");
-            groupAdverts.Text = Localizer.getMessageForKeyFormat("WSRSS_306");
-            checkBoxFullText.Text = Localizer.getMessageForKeyFormat("WSRSS_302");
-            checkAdvertsTitle.Text = Localizer.getMessageForKeyFormat("WSRSS_307");
-            checkAdvertsLink.Text = Localizer.getMessageForKeyFormat("WSRSS_308");
-            checkAdvertsDescription.Text = Localizer.getMessageForKeyFormat("WSRSS_309");
-            checkAdvertsAuthor.Text = Localizer.getMessageForKeyFormat("WSRSS_311");
-            checkAdvertsCategories.Text = Localizer.getMessageForKeyFormat("WSRSS_312");
-            checkAdvertsComments.Text = Localizer.getMessageForKeyFormat("WSRSS_310");
-            buttonExportChannel.Text = Localizer.getMessageForKeyFormat("WSRSS_313");
-            buttonDownload.Text = Localizer.getMessageForKeyFormat("WSRSS_314");
+            tabItemOptions.Title = Localizer.Translate("WSRSS_300");
+            tabItemOptions.ToolTipText = Localizer.Translate("WSRSS_301");
+            tabItemChannels.Title = Localizer.Translate("WSRSS_303");
+            tabItemChannels.ToolTipText = Localizer.Translate("WSRSS_305");
+            groupAdverts.Text = Localizer.Translate("WSRSS_306");
+            checkBoxFullText.Text = Localizer.Translate("WSRSS_302");
+            checkAdvertsTitle.Text = Localizer.Translate("WSRSS_307");
+            checkAdvertsLink.Text = Localizer.Translate("WSRSS_308");
+            checkAdvertsDescription.Text = Localizer.Translate("WSRSS_309");
+            checkAdvertsAuthor.Text = Localizer.Translate("WSRSS_311");
+            checkAdvertsCategories.Text = Localizer.Translate("WSRSS_312");
+            checkAdvertsComments.Text = Localizer.Translate("WSRSS_310");
+            buttonExportChannel.Text = Localizer.Translate("WSRSS_313");
+            buttonDownload.Text = Localizer.Translate("WSRSS_314");
         }
 
         /// <summary>
@@ -939,7 +939,7 @@ namespace wsrss.forms
         private void btnSave_Click(object sender, System.EventArgs e)
         {
             // The combo box holds only the LogSeverity values added in the constructor.
-            SettingsStore.getInstance().Severity = (LogSeverity)cbLogLevel.SelectedItem;
+            SettingsStore2.Instance.Severity = (LogSeverity)cbLogLevel.SelectedItem;
             _config.tbDelay = int.Parse(tbChannelDelay.Text);
             // The clone is written first, then AppConfig.load refreshes the shared instance from
             // what was saved.
@@ -986,7 +986,7 @@ namespace wsrss.forms
                 // number.
                 e.Cancel = true;
                 tbChannelDelay.Select(0, tbChannelDelay.Text.Length);
-                errorProvider1.SetError(tbChannelDelay, Localizer.getMessageForKeyFormat("WSRSS_315"));
+                errorProvider1.SetError(tbChannelDelay, Localizer.Translate("WSRSS_315"));
             }
         }
 

@@ -1,0 +1,19 @@
+using System.IO;
+using Xunit;
+
+public class StoreTests : UiTest
+{
+    [Fact]
+    public void SetWritesTheFileThatTheNextRunReads()
+    {
+        ChannelStore.Instance.Set("News", "1" + Sep + Wild);
+        ChannelStore.Instance.Set("Other", "a;b");
+        SettingsStore2.Instance.Severity = LogSeverity.Error;
+
+        string[] lines = File.ReadAllLines(Path.Combine(AppConfig.GetFolder(), "channels.txt"));
+        Assert.Contains("News=1" + Sep + Wild, lines);
+        Assert.Contains("Other=a;b", lines);
+        Assert.Equal(LogSeverity.Error, new SettingsStore2().Severity);
+        SettingsStore2.Instance.Severity = LogSeverity.Info;
+    }
+}
