@@ -5,8 +5,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 
 /// <summary>
-/// One element of a loaded page. A node's path is the dotted child indices from the root (the
-/// page's body); paths and patterns may also join their indices with the pattern separator.
+/// One element of a loaded page. A node's path is its child indices from the root (the page's
+/// body), joined by the same separator as the item patterns.
 /// </summary>
 public sealed class ConfigNode
 {
@@ -58,7 +58,7 @@ public sealed class ConfigNode
             return string.Empty;
         }
         string index = parent.children.IndexOf(this).ToString();
-        return parent.parent == null ? index : parent.GetPath() + "." + index;
+        return parent.parent == null ? index : parent.GetPath() + StringResolver.Get(671398536) + index;
     }
 
     /// <summary>
@@ -82,7 +82,7 @@ public sealed class ConfigNode
 
     internal static string[] Split(string path)
     {
-        return path.Split(new string[] { ".", StringResolver.Get(671398536) }, StringSplitOptions.RemoveEmptyEntries);
+        return path.Split(new string[] { StringResolver.Get(671398536) }, StringSplitOptions.RemoveEmptyEntries);
     }
 
     /// <summary>

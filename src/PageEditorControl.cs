@@ -275,7 +275,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
     }
 
     /// <summary>
-    /// Called from page script with the dotted child-index path of the clicked element. The
+    /// Called from page script with the child-index path of the clicked element. The
     /// previous highlight for the same slot is removed first so only one mark per slot stays on the
     /// page.
     /// </summary>
@@ -377,8 +377,8 @@ public sealed class PageEditorControl : UserControl, IEditorView {
             return;
         }
         logger.Write(null, StringResolver.Get(671397297), new object[] { firstItemTextBox.Text, lastItemTextBox.Text });
-        string[] firstParts = firstItemTextBox.Text.Split('.');
-        string[] lastParts = lastItemTextBox.Text.Split('.');
+        string[] firstParts = firstItemTextBox.Text.Split(new string[] { StringResolver.Get(671398536) }, StringSplitOptions.None);
+        string[] lastParts = lastItemTextBox.Text.Split(new string[] { StringResolver.Get(671398536) }, StringSplitOptions.None);
         string prefix = string.Empty;
         // Only the shorter path's depth is compared. If every compared segment matches, firstIndex
         // and lastIndex stay 0 and parent is the deepest shared node.

@@ -25,6 +25,14 @@ public abstract class UiTest
     protected static readonly string Sep = StringResolver.Get(671398536);
     protected static readonly string Wild = StringResolver.Get(671398008);
 
+    /// <summary>
+    /// A path as the page script gives it, from dotted child indices.
+    /// </summary>
+    protected static string P(string dotted)
+    {
+        return dotted.Replace(".", Sep);
+    }
+
     static UiTest()
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "wsrss-tests-" + Guid.NewGuid().ToString("N")));
@@ -80,6 +88,46 @@ public abstract class UiTest
             }
         };
         timer.Start();
+    }
+
+    /// <summary>
+    /// Answers the next file dialog with the path, as a user typing it and pressing the dialog's
+    /// accept button.
+    /// </summary>
+    protected static void WhenFileDialog(string path)
+    {
+        WhenOpen<Form>(dialog =>
+        {
+            ComboBox fileName = All(dialog).OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown);
+            fileName.Text = path;
+            dialog.AcceptButton.PerformClick();
+        });
+    }
+
+    private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+    {
+        foreach (Control child in parent.Controls)
+        {
+            yield return child;
+            foreach (Control grandChild in All(child))
+            {
+                yield return grandChild;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Saves a configuration with these channels and reads it back as the program's start does.
+    /// </summary>
+    protected static void SaveConfig(params wsrss.ConfigChannel[] channels)
+    {
+        AppConfig config = new AppConfig();
+        foreach (wsrss.ConfigChannel channel in channels)
+        {
+            config.channels[channel.channelName] = channel;
+        }
+        config.save();
+        AppConfig.load();
     }
 
     /// <summary>
