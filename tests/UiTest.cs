@@ -71,17 +71,20 @@ public abstract class UiTest
     }
 
     /// <summary>
-    /// Runs the action on the next form of type T to open, from the message loop of whatever modal
-    /// dialog the test starts.
+    /// Runs the action on the next form of type T to be shown, from the message loop of whatever
+    /// modal dialog the test starts.
     /// </summary>
     protected static void WhenOpen<T>(Action<T> action) where T : Form
     {
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         timer.Interval = 50;
+        T seen = null;
         timer.Tick += delegate
         {
-            T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
-            if (form != null)
+            // A form turns visible before it is shown, so the action waits one tick more.
+            T form = seen;
+            seen = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+            if (form != null && form == seen)
             {
                 timer.Dispose();
                 action(form);
