@@ -54,7 +54,6 @@ public class WebBrowser : Control
 
     public string DocumentText
     {
-        get { return document == null ? string.Empty : document.Html; }
         set { Load(value, new Uri("about:blank")); }
     }
 
@@ -126,11 +125,9 @@ public sealed class HtmlDocument
     public HtmlDocument(string html, Uri url)
     {
         page.LoadHtml(html);
-        Html = html;
         Url = url;
     }
 
-    public string Html { get; private set; }
     public Uri Url { get; private set; }
 
     public string Title
