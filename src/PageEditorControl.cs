@@ -552,6 +552,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         // 
         stepUpDown.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         stepUpDown.Location = new Point(278, 71);
+        stepUpDown.Maximum = int.MaxValue;
         stepUpDown.Name = StringResolver.Get(671398165);
         stepUpDown.Size = new Size(34, 20);
         stepUpDown.TabIndex = 6;
@@ -560,6 +561,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         // startUpDown
         // 
         startUpDown.Location = new Point(68, 71);
+        startUpDown.Maximum = int.MaxValue;
         startUpDown.Name = StringResolver.Get(671398388);
         startUpDown.Size = new Size(34, 20);
         startUpDown.TabIndex = 4;
@@ -569,6 +571,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         // 
         endUpDown.Anchor = AnchorStyles.Top;
         endUpDown.Location = new Point(176, 71);
+        endUpDown.Maximum = int.MaxValue;
         endUpDown.Name = StringResolver.Get(671398372);
         endUpDown.Size = new Size(34, 20);
         endUpDown.TabIndex = 5;

@@ -123,6 +123,20 @@ public class ChannelDialogTests : UiTest
             Assert.Equal(0, saved.EndOffset);
             Assert.Equal("0", saved.TitleRule.GetPattern());
         }
+
+        // A list longer than the up-downs' default maximum of 100.
+        using (ChannelDialog dialog = new ChannelDialog(null))
+        {
+            dialog.Show();
+            string items = string.Concat(Enumerable.Range(1, 150).Select(i => "<li><b>Item " + i + "</b></li>"));
+            PageEditorControl editor = Open(dialog, WritePage("<html><body><ul>" + items + "</ul></body></html>"));
+            PickItems(editor, P("0.0.0"), P("0.9.0"));
+            Assert.Equal("0" + Sep + Wild, Get<TextBox>(editor, "patternTextBox").Text);
+            Assert.Equal(new decimal[] { 0, 140, 10 }, new[] { Get<NumericUpDown>(editor, "startUpDown").Value, Get<NumericUpDown>(editor, "endUpDown").Value, Rows(editor).Rows.Count });
+            Call(editor, "firstItemTextBox_Enter", null, EventArgs.Empty);
+            PickItems(editor, P("0.110.0"), P("0.120.0"));
+            Assert.Equal(new decimal[] { 110, 29, 11 }, new[] { Get<NumericUpDown>(editor, "startUpDown").Value, Get<NumericUpDown>(editor, "endUpDown").Value, Rows(editor).Rows.Count });
+        }
     }
 
     [Fact]
