@@ -136,7 +136,6 @@ namespace wsrss
                 }
                 return result;
             }
-            List<string> titles = new List<string>();
             for (int index = rules.Start; index < parent.Children.Count - rules.EndOffset; index += Math.Max(1, rules.Step))
             {
                 ConfigNode item = parent.Children[index];
@@ -154,18 +153,17 @@ namespace wsrss
                 {
                     listener.Report(new List<string> { record.Title, record.Link, record.Description, record.Author, record.Category, record.Guid, record.DateText }, item);
                 }
-                titles.Add(record.Title);
                 result.Channel.Records.Add(record);
             }
             if (listener != null)
             {
-                if (titles.Count == 0)
+                if (result.Channel.Records.Count == 0)
                 {
                     listener.Report("No item in range", parent, pattern);
                 }
                 else
                 {
-                    listener.ReportResults(titles, parent);
+                    listener.ReportResults(result.Channel.Records.ConvertAll(record => record.Title), parent);
                 }
             }
             return result;
