@@ -23,7 +23,8 @@ public abstract class KeyValueFileStore
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    string[] parts = line.Split('=');
+                    // Only the first "=" ends the key; a value may hold more.
+                    string[] parts = line.Split(new char[] { '=' }, 2);
                     entries.Add(parts[0], new List<string>(parts[1].Split(';')));
                 }
             }
