@@ -131,12 +131,14 @@ public sealed class ChannelFieldsPanel : UserControl
         typeComboBox.Size = new Size(181, 21);
         typeComboBox.TabIndex = 5;
         startUpDown.Location = new Point(82, 85);
+        startUpDown.Maximum = int.MaxValue;
         startUpDown.Name = StringResolver.Get(671396335);
         startUpDown.Size = new Size(47, 20);
         startUpDown.TabIndex = 6;
         startUpDown.TextAlign = HorizontalAlignment.Right;
         lengthUpDown.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         lengthUpDown.Location = new Point(210, 84);
+        lengthUpDown.Maximum = int.MaxValue;
         lengthUpDown.Name = StringResolver.Get(671396122);
         lengthUpDown.Size = new Size(53, 20);
         lengthUpDown.TabIndex = 7;

@@ -133,6 +133,9 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         }
         style.GridColumnStyles.Add(CreateColumn(StringResolver.Get(671398520), 100, HorizontalAlignment.Center));
         itemsGrid.TableStyles.Add(style);
+        // Read-only, as in ChannelEditorForm: an empty grid whose list allows new rows throws in
+        // Mono when it gets the focus.
+        ((DataView)((CurrencyManager)BindingContext[itemsDataSet, StringResolver.Get(671397050)]).List).AllowNew = false;
     }
 
     private int GetSelectionMode() {
@@ -228,7 +231,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
                     linkBrowser.Stop();
                 }
             } catch (Exception ex) {
-                configDocument.ShowError(ruleList.FieldControl, StringResolver.Get(671397035) + ex.Message, (string)itemsDataSet.Tables[0].Rows[0][6]);
+                configDocument.ShowError(ruleList.FieldControl, StringResolver.Get(671397035) + ex.Message, Convert.ToString(itemsDataSet.Tables[0].Rows[0][6]));
             }
         } else {
             // With no extracted rows there is no link to follow, so an error is shown instead.
@@ -237,8 +240,8 @@ public sealed class PageEditorControl : UserControl, IEditorView {
     }
 
     /// <summary>
-    /// Runs whenever the preview dialog closes. Loads of the matching scheme are reported as an
-    /// error and go no further.
+    /// Runs when the preview dialog closes on a completed load. Loads of the matching scheme are
+    /// reported as an error and go no further.
     /// </summary>
     private void OpenLinkedPage(object sender, Uri url) {
         if (linkBrowser.Document.Url.Scheme == StringResolver.Get(671397093)) {
@@ -287,16 +290,16 @@ public sealed class PageEditorControl : UserControl, IEditorView {
                 pageBrowser.Document.InvokeScript(StringResolver.Get(671396987), new object[] { firstItemTextBox.Text });
             }
             firstItemTextBox.Text = path;
-            DerivePattern();
             pageBrowser.Document.InvokeScript(StringResolver.Get(671396970), new object[] { path, StringResolver.Get(671397275) });
+            DerivePattern();
             break;
         case 1:
             if (lastItemTextBox.Text != null && lastItemTextBox.Text.Length > 0) {
                 pageBrowser.Document.InvokeScript(StringResolver.Get(671396987), new object[] { lastItemTextBox.Text });
             }
             lastItemTextBox.Text = path;
-            DerivePattern();
             pageBrowser.Document.InvokeScript(StringResolver.Get(671396970), new object[] { path, StringResolver.Get(671397275) });
+            DerivePattern();
             break;
         case 2:
         case 3:
@@ -380,14 +383,14 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         string[] firstParts = firstItemTextBox.Text.Split(new string[] { StringResolver.Get(671398536) }, StringSplitOptions.None);
         string[] lastParts = lastItemTextBox.Text.Split(new string[] { StringResolver.Get(671398536) }, StringSplitOptions.None);
         string prefix = string.Empty;
-        // Only the shorter path's depth is compared. If every compared segment matches, firstIndex
-        // and lastIndex stay 0 and parent is the deepest shared node.
+        // Only the shorter path's depth is compared. If every compared segment matches, the last
+        // one is taken as the item level, so the same or a nested pick gives a single item.
         int count = firstParts.Length > lastParts.Length ? lastParts.Length : firstParts.Length;
         int firstIndex = 0;
         int lastIndex = 0;
         ConfigNode parent = rootNode;
         for (int i = 0; i < count; i++) {
-            if (firstParts[i] == lastParts[i]) {
+            if (firstParts[i] == lastParts[i] && i < count - 1) {
                 prefix = prefix + firstParts[i] + StringResolver.Get(671398536);
                 // Segments must be numeric child indices, or int.Parse throws. parent follows the
                 // shared prefix so that its child count gives the end offset.
@@ -427,6 +430,10 @@ public sealed class PageEditorControl : UserControl, IEditorView {
     protected override void Dispose(bool disposing) {
         if (disposing && components != null) {
             components.Dispose();
+        }
+        if (disposing) {
+            linkBrowser.Dispose();
+            previewDialog.Dispose();
         }
         base.Dispose(disposing);
     }
@@ -738,14 +745,17 @@ public sealed class PageEditorControl : UserControl, IEditorView {
     }
 
     /// <summary>
-    /// Runs after both a completed load and a cancel, because Closed fires on every close.
+    /// Closed fires on every close; only a completed load, which closes the dialog with OK, opens
+    /// the linked page, so a cancel during the load does not.
     /// </summary>
     private void previewDialog_Closed(object sender, EventArgs e) {
-        OpenLinkedPage(sender, linkBrowser.Url);
+        if (previewDialog.DialogResult == DialogResult.OK) {
+            OpenLinkedPage(sender, linkBrowser.Url);
+        }
     }
 
     private void linkBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e) {
-        previewDialog.Close();
+        previewDialog.DialogResult = DialogResult.OK;
     }
 
     /// <summary>

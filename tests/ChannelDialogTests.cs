@@ -89,6 +89,23 @@ public class ChannelDialogTests : UiTest
             Assert.Equal(new[] { "Renamed" }, list.Items.Cast<string>());
             Assert.Equal(new[] { "Renamed" }, Get<AppConfig>(form, "_config").channels.Keys);
             Assert.Equal(url, Get<AppConfig>(form, "_config").channels["Renamed"].Url);
+
+            // A name another channel has, added or given in a rename, gets a counter.
+            WhenOpen<ChannelDialog>(dialog =>
+            {
+                Get<TextBox>(dialog, "nameTextBox").Text = "Renamed";
+                Click(dialog, "okButton");
+            });
+            Click(form, "buttonAddChannel");
+            list.SelectedIndex = 1;
+            WhenOpen<ChannelDialog>(dialog =>
+            {
+                Get<TextBox>(dialog, "nameTextBox").Text = "Renamed";
+                Click(dialog, "okButton");
+            });
+            Click(form, "buttonConfigureChannel");
+            Assert.Equal(new[] { "Renamed", "Renamed0" }, list.Items.Cast<string>());
+            Assert.Equal(url, Get<AppConfig>(form, "_config").channels["Renamed"].Url);
         }
     }
 
@@ -98,6 +115,8 @@ public class ChannelDialogTests : UiTest
         using (ChannelDialog dialog = new ChannelDialog(null))
         {
             dialog.Show();
+            // The preview grid is empty before a page is loaded.
+            Get<DataGrid>(Get<PageEditorControl>(dialog, "editor"), "itemsGrid").Focus();
             PageEditorControl editor = Open(dialog, WritePage(Page));
             PickItems(editor, P("1.0.0.0"), P("1.0.0.3"));
             Assert.Equal("1" + Sep + "0" + Sep + "0" + Sep + Wild, Get<TextBox>(editor, "patternTextBox").Text);
@@ -136,6 +155,11 @@ public class ChannelDialogTests : UiTest
             Call(editor, "firstItemTextBox_Enter", null, EventArgs.Empty);
             PickItems(editor, P("0.110.0"), P("0.120.0"));
             Assert.Equal(new decimal[] { 110, 29, 11 }, new[] { Get<NumericUpDown>(editor, "startUpDown").Value, Get<NumericUpDown>(editor, "endUpDown").Value, Rows(editor).Rows.Count });
+            // A last pick inside the first item gives that one item.
+            Call(editor, "firstItemTextBox_Enter", null, EventArgs.Empty);
+            PickItems(editor, P("0.5.0"), P("0.5.0"));
+            Assert.Equal("0" + Sep + Wild, Get<TextBox>(editor, "patternTextBox").Text);
+            Assert.Equal(new decimal[] { 5, 144, 1 }, new[] { Get<NumericUpDown>(editor, "startUpDown").Value, Get<NumericUpDown>(editor, "endUpDown").Value, Rows(editor).Rows.Count });
         }
     }
 
@@ -158,6 +182,16 @@ public class ChannelDialogTests : UiTest
             });
             Get<Button>(rules.FieldControl, "actionButton").PerformClick();
             Assert.Equal(linked, dialog.GetChannel().Options.PageRules.LinkedChannel.Url);
+
+            // A cancel while the linked page loads opens no linked-page editor.
+            PreviewDialog preview = Get<PreviewDialog>(editor, "previewDialog");
+            preview.VisibleChanged += delegate { ((Button)preview.CancelButton).PerformClick(); };
+            bool opened = false;
+            using (WhenOpen<PageEditDialog>(page => { opened = true; page.Close(); }))
+            {
+                Get<Button>(rules.FieldControl, "actionButton").PerformClick();
+            }
+            Assert.False(opened);
 
             Get<TextBox>(editor, "patternTextBox").Text = string.Empty;
             Get<Button>(rules.FieldControl, "actionButton").PerformClick();

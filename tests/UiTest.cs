@@ -72,9 +72,9 @@ public abstract class UiTest
 
     /// <summary>
     /// Runs the action on the next form of type T to be shown, from the message loop of whatever
-    /// modal dialog the test starts.
+    /// modal dialog the test starts; disposing the returned timer gives up the wait.
     /// </summary>
-    protected static void WhenOpen<T>(Action<T> action) where T : Form
+    protected static System.Windows.Forms.Timer WhenOpen<T>(Action<T> action) where T : Form
     {
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         timer.Interval = 50;
@@ -91,6 +91,7 @@ public abstract class UiTest
             }
         };
         timer.Start();
+        return timer;
     }
 
     /// <summary>

@@ -1002,9 +1002,13 @@ namespace wsrss.forms
             if (config != null)
             {
                 // On a rename, drop the old key before storing the channel under its new name, so
-                // it is not listed twice.
+                // it is not listed twice; a name another channel has is made unique, so that
+                // channel is kept.
                 if (channelname != config.channelName)
+                {
                     _config.channels.Remove(channelname);
+                    MakeNameUnique(config, _config.channels.Keys);
+                }
                 _config.channels[config.channelName] = config;
                 // Replace the entry in place so the list order and the selection are kept.
                 lbChannelName.Items[lbChannelName.SelectedIndex] = config.channelName;
@@ -1018,10 +1022,12 @@ namespace wsrss.forms
         /// </summary>
         public static ConfigChannel configureChannel(ConfigChannel channel)
         {
-            ChannelDialog configForm = new ChannelDialog(channel);
-            if (configForm.ShowDialog() == DialogResult.OK)
+            using (ChannelDialog configForm = new ChannelDialog(channel))
             {
-                return configForm.getResult();
+                if (configForm.ShowDialog() == DialogResult.OK)
+                {
+                    return configForm.getResult();
+                }
             }
             return null;
         }
@@ -1032,12 +1038,28 @@ namespace wsrss.forms
         /// </summary>
         public static ConfigChannel addChannel(List<string> ids)
         {
-            ChannelDialog configForm = new ChannelDialog(null);
-            if (configForm.ShowDialog() == DialogResult.OK)
+            using (ChannelDialog configForm = new ChannelDialog(null))
             {
-                return configForm.getResult();
+                if (configForm.ShowDialog() == DialogResult.OK)
+                {
+                    // A name in ids is made unique, so the new channel replaces none.
+                    MakeNameUnique(configForm.getResult(), ids);
+                    return configForm.getResult();
+                }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Appends a rising counter to the channel's name while it is taken, as an import does: with
+        /// "News" and "News0" taken, "News" becomes "News1".
+        /// </summary>
+        public static void MakeNameUnique(ConfigChannel channel, ICollection<string> taken)
+        {
+            string ident = channel.channelName;
+            int ix = 0;
+            while (taken.Contains(channel.channelName))
+                channel.channelName = ident + ix++;
         }
 
         /// <summary>
