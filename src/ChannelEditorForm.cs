@@ -77,6 +77,9 @@ public sealed class ChannelEditorForm : Form, IScanListener
         tableStyle.GridColumnStyles.Add(CreateColumn(StringResolver.Get(671398815), 80, HorizontalAlignment.Left));
         tableStyle.GridColumnStyles.Add(CreateColumn(StringResolver.Get(671398520), 65, HorizontalAlignment.Center));
         resultGrid.TableStyles.Add(tableStyle);
+        // The grid is read-only: a list that allows new rows makes Mono's grid edit a row it does not
+        // have when an empty grid gets the focus, and throw.
+        ((DataView)((CurrencyManager)BindingContext[resultSet, StringResolver.Get(671399411)]).List).AllowNew = false;
         ApplyTexts();
         FillResults();
         // The count sets the progress bar maximum; the root is not counted, only its descendants.
@@ -161,6 +164,8 @@ public sealed class ChannelEditorForm : Form, IScanListener
 
     private void nextButton_Click(object sender, EventArgs e)
     {
+        // Off while the steps run, so a click pumped by DoEvents cannot start a nested search.
+        nextButton.Enabled = false;
         progressBar.SetMinimum(0);
         progressBar.SetMaximum(totalNodes);
         progressBar.Text = StringResolver.Get(671399494);
@@ -185,10 +190,11 @@ public sealed class ChannelEditorForm : Form, IScanListener
         else
         {
             progressBar.Text = statusText;
+            nextButton.Enabled = true;
         }
         progressBar.SetValue(visitedNodes);
-        // Enabled even when nothing was found, in which case foundPath may still be null.
-        okButton.Enabled = true;
+        // Enabled only once a step has found a path, so OK never stores a null path.
+        okButton.Enabled = foundPath != null;
     }
 
     private void configureButton_Click(object sender, EventArgs e)
@@ -197,10 +203,12 @@ public sealed class ChannelEditorForm : Form, IScanListener
         wsrss.ConfigChannel configured = wsrss.forms.ConfigurationForm.configureChannel(config.channels[channel.channelName]);
         if (configured != null)
         {
-            // A rename drops the old key so the channel is not stored twice.
+            // A rename drops the old key so the channel is not stored twice, and a name another
+            // channel has is made unique so that channel is kept.
             if (channel.channelName != configured.channelName)
             {
                 config.channels.Remove(channel.channelName);
+                wsrss.forms.ConfigurationForm.MakeNameUnique(configured, config.channels.Keys);
             }
             config.channels[configured.channelName] = configured;
             config.save();
@@ -465,9 +473,15 @@ public sealed class ChannelEditorForm : Form, IScanListener
                 backBrush = Brushes.White;
             }
             g.FillRectangle(backBrush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
-            // A new font is built on each paint.
-            Font font = new Font(FontFamily.GenericSansSerif, 8.5f);
-            g.DrawString(value, font, Brushes.Black, bounds.X, bounds.Y);
+            if (backBrush != Brushes.White)
+            {
+                backBrush.Dispose();
+            }
+            // A new font is built on each paint and released after it.
+            using (Font font = new Font(FontFamily.GenericSansSerif, 8.5f))
+            {
+                g.DrawString(value, font, Brushes.Black, bounds.X, bounds.Y);
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -116,6 +117,8 @@ public class ScanTests : UiTest
         Click(form, "rememberButton");
         Assert.Contains("News=", File.ReadAllLines(Path.Combine(AppConfig.GetFolder(), "settings.txt")));
 
+        // The rename drops the old key; a name another channel has gets a counter.
+        SaveConfig(news, NewsChannel("Renamed", "file:///other.html"));
         form = new ChannelEditorForm(news, Load(Page));
         form.Show();
         WhenOpen<ChannelDialog>(dialog =>
@@ -125,6 +128,21 @@ public class ScanTests : UiTest
         });
         Click(form, "configureButton");
         AppConfig.load();
-        Assert.Equal(new[] { "Renamed" }, AppConfig.getInstance().channels.Keys);
+        Assert.Equal(new[] { "Renamed", "Renamed0" }, AppConfig.getInstance().channels.Keys.OrderBy(key => key));
+        Assert.Equal("file:///other.html", AppConfig.getInstance().channels["Renamed"].Url);
+    }
+
+    [Fact]
+    public void ASearchThatFindsNothingLeavesOkOff()
+    {
+        wsrss.ConfigChannel flat = NewsChannel("Flat", null);
+        using (ChannelEditorForm form = new ChannelEditorForm(flat, Load("<html><body><p>Only</p><div><p>One</p></div></body></html>")))
+        {
+            // The search ends while the form is shown; the focus then passes to the empty grid.
+            form.Show();
+            Pump(() => !Get<Button>(form, "nextButton").Enabled);
+            Assert.Null(Get<string>(form, "foundPath"));
+            Assert.False(Get<Button>(form, "okButton").Enabled);
+        }
     }
 }
