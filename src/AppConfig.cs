@@ -21,7 +21,7 @@ public sealed class AppConfig
 {
     private static AppConfig instance;
 
-    public int tbDelay = 60;
+    public int delay = 60;
     public ConfNotification actif = ConfNotification.ERROR | ConfNotification.WARN;
     public Dictionary<string, wsrss.ConfigChannel> channels = new Dictionary<string, wsrss.ConfigChannel>();
 
@@ -56,7 +56,7 @@ public sealed class AppConfig
         if (File.Exists(GetFilePath()))
         {
             XElement root = XElement.Load(GetFilePath());
-            config.tbDelay = (int)root.Attribute("delay");
+            config.delay = (int)root.Attribute("delay");
             config.actif = (ConfNotification)Enum.Parse(typeof(ConfNotification), (string)root.Attribute("notifications"));
             foreach (XElement element in root.Elements("channel"))
             {
@@ -69,7 +69,7 @@ public sealed class AppConfig
 
     public void save()
     {
-        XElement root = new XElement("wsrss", new XAttribute("delay", tbDelay), new XAttribute("notifications", actif));
+        XElement root = new XElement("wsrss", new XAttribute("delay", delay), new XAttribute("notifications", actif));
         foreach (wsrss.ConfigChannel channel in channels.Values)
         {
             root.Add(channel.ToXml());
@@ -84,7 +84,7 @@ public sealed class AppConfig
     public AppConfig clone()
     {
         AppConfig copy = new AppConfig();
-        copy.tbDelay = tbDelay;
+        copy.delay = delay;
         copy.actif = actif;
         foreach (KeyValuePair<string, wsrss.ConfigChannel> entry in channels)
         {

@@ -21,7 +21,7 @@ public class ConfigurationTests : UiTest
             Click(form, "btnSave");
         }
         AppConfig.load();
-        Assert.Equal(45, AppConfig.getInstance().tbDelay);
+        Assert.Equal(45, AppConfig.getInstance().delay);
         Assert.Equal(ConfNotification.ERROR | ConfNotification.ADVERT, AppConfig.getInstance().actif);
         Assert.Equal(LogSeverity.Warning, new SettingsStore2().Severity);
         Assert.Contains("News", AppConfig.getInstance().channels.Keys);
@@ -37,7 +37,7 @@ public class ConfigurationTests : UiTest
             Click(form, "btnCancel");
         }
         AppConfig.load();
-        Assert.Equal(45, AppConfig.getInstance().tbDelay);
+        Assert.Equal(45, AppConfig.getInstance().delay);
         Assert.Equal(ConfNotification.ERROR | ConfNotification.ADVERT, AppConfig.getInstance().actif);
         Assert.Contains("News", AppConfig.getInstance().channels.Keys);
         SettingsStore2.Instance.Severity = LogSeverity.Info;

@@ -75,7 +75,7 @@ namespace wsrss.forms
             _config = AppConfig.getInstance().clone();
             Icon = IconLoader.Load("ICON_PROPERTIES");
 
-            tbChannelDelay.Text = _config.tbDelay.ToString();
+            tbChannelDelay.Text = _config.delay.ToString();
 
             // The boxes are set from the flags before the handlers are attached below. Otherwise
             // each assignment would run check_CheckedChanged and rebuild _config.actif from boxes
@@ -897,7 +897,7 @@ namespace wsrss.forms
                 tbChannelFontFamily.Text = channel.channelFontFamily;
                 // Shows the delay followed by the name, for example "60 s. News". The Copy button
                 // puts exactly this text on the clipboard.
-                tbChannelMaxAdvert.Text = _config.tbDelay + " s. " + channel.channelName;
+                tbChannelMaxAdvert.Text = _config.delay + " s. " + channel.channelName;
                 buttonExportChannel.Enabled = true;
                 buttonConfigureChannel.Enabled = true;
                 buttonCopyChannelToClipboard.Enabled = true;
@@ -940,7 +940,7 @@ namespace wsrss.forms
         {
             // The combo box holds only the LogSeverity values added in the constructor.
             SettingsStore2.Instance.Severity = (LogSeverity)cbLogLevel.SelectedItem;
-            _config.tbDelay = int.Parse(tbChannelDelay.Text);
+            _config.delay = int.Parse(tbChannelDelay.Text);
             // The clone is written first, then AppConfig.load refreshes the shared instance from
             // what was saved.
             _config.save();
