@@ -357,7 +357,7 @@ namespace wsrss.forms
             this.lbChannelName.Name = "lbChannelName";
             this.lbChannelName.Size = new System.Drawing.Size(201, 310);
             this.lbChannelName.TabIndex = 3;
-            this.lbChannelName.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.lbChannelName.SelectedIndexChanged += new System.EventHandler(this.lbChannelName_SelectedIndexChanged);
             // 
             // groupDisplayOptions
             // 
@@ -826,7 +826,7 @@ namespace wsrss.forms
                 lbChannelName.Items.RemoveAt(i);
                 // Keep a neighbour selected after removal. With three items, deleting index 2
                 // selects index 1. Deleting the only item sets -1, which clears the selection and
-                // the channel panel through listBox1_SelectedIndexChanged.
+                // the channel panel through lbChannelName_SelectedIndexChanged.
                 lbChannelName.SelectedIndex = lbChannelName.Items.Count > i? i : i-1;
                 // The Delete button stays enabled only while channels remain.
                 buttonDelChannel.Enabled = lbChannelName.Items.Count > 0;
@@ -881,7 +881,7 @@ namespace wsrss.forms
         /// </summary>
         /// <param name="sender">Control à l'origine de l'évènement.</param>
         /// <param name="e">Paramètre de l'évènement.</param>
-        private void listBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void lbChannelName_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             if (lbChannelName.SelectedItem != null)
             {
