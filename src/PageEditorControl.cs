@@ -86,7 +86,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         ruleList.Add(new FieldBinding(Localizer.Translate(StringResolver.Get(671396656), new object[0]), previewChannel.Options.PageRules.GuidRule));
         if (!hideLinkField) {
             FieldBinding linkBinding = new FieldBinding(Localizer.Translate(StringResolver.Get(671396679), new object[0]), previewChannel.Options.PageRules.LinkRule);
-            linkBinding.ButtonClick += new EventHandler(extEventHandler);
+            linkBinding.ButtonClick += new EventHandler(linkBinding_ButtonClick);
             ruleList.Add(linkBinding);
         }
         ruleList.Add(new FieldBinding(Localizer.Translate(StringResolver.Get(671397022), new object[0]), previewChannel.Options.PageRules.DateRule));
@@ -103,8 +103,8 @@ public sealed class PageEditorControl : UserControl, IEditorView {
         ruleList.SelectionChanged += new EventHandler(ruleList_SelectionChanged);
         SetSelectionMode(0);
 
-        // Columns must stay in this order. extEventHandler reads the link by position 6, which is
-        // only the link column when it has been added here.
+        // Columns must stay in this order. linkBinding_ButtonClick reads the link by position 6, which
+        // is only the link column when it has been added here.
         itemsTable.Columns.Add(new DataColumn(StringResolver.Get(671399419), typeof(int)));
         itemsTable.Columns.Add(new DataColumn(StringResolver.Get(671398481), typeof(string)));
         itemsTable.Columns.Add(new DataColumn(StringResolver.Get(671398492), typeof(string)));
@@ -220,7 +220,7 @@ public sealed class PageEditorControl : UserControl, IEditorView {
     /// hidden browser while the preview dialog is open. When the load completes the dialog is
     /// closed, and its Closed handler opens the linked-page editor.
     /// </summary>
-    public void extEventHandler(object sender, EventArgs e) {
+    public void linkBinding_ButtonClick(object sender, EventArgs e) {
         configDocument.ClearError(ruleList.FieldControl);
         if (itemsDataSet.Tables[0].Rows.Count > 0) {
             try {
