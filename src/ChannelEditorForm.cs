@@ -243,8 +243,7 @@ public sealed class ChannelEditorForm : Form, IScanListener
     /// </summary>
     private bool SearchStep()
     {
-        int count = currentNode.Children.Count;
-        if (childIndex >= count && currentNode.Parent == null)
+        if (childIndex >= currentNode.Children.Count && currentNode.Parent == null)
         {
             return true;
         }
@@ -257,7 +256,7 @@ public sealed class ChannelEditorForm : Form, IScanListener
             nodePath = nodePath + index + StringResolver.Get(671398536);
         }
         scanFailed = false;
-        log.Debug((string)null, nodePath + StringResolver.Get(671398008), new object[0]);
+        log.Debug(null, nodePath + StringResolver.Get(671398008), new object[0]);
         channel.Options.PageRules.SetPathPattern(nodePath + StringResolver.Get(671398008));
         ChannelScanResult result = channel.Scan(rootNode, this);
         // A single record is not a repeating entry, so it counts as a miss.
